@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Linq;
-using Misadex.RawInput;
 
 namespace Misadex.RawInput.Example
 {
