@@ -55,14 +55,14 @@ namespace Misadex.RawInput
                     // and the first row's third cell is empty.
                     while (cols.Count() > columnCount)
                     {
-                        if (hasHeaders && firstRow)
+                        if (hasHeaders && firstRow && Array.IndexOf(cols, cols[columnCount]) == columnCount)
                         {
                             table.Columns.Add(cols[columnCount]);
                         }
                         else
                         {
-                            // Data-driven columns get GUID names so each name is unique within the
-                            // table.
+                            // Data-driven columns, and a header name that repeats an earlier one, get
+                            // GUID names so each name is unique within the table.
                             table.Columns.Add(Guid.NewGuid().ToString());
                         }
 

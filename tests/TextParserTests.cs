@@ -28,22 +28,26 @@ namespace Misadex.RawInput.Tests
             Assert.Equal(2, table.Rows.Count);
             Assert.Equal(new[] { "Ann", "31" }, cells(table.Rows[0]));
             Assert.Equal(new[] { "Bob", "42" }, cells(table.Rows[1]));
+
+            // A repeated header name gets a unique name; the header row still names the rest, and
+            // the next row stays data.
+            DataTable repeated = new TextParser().GetTable("k,k,n\nx,y,z\n", hasHeaders: true);
+            Assert.Equal("k", repeated.Columns[0].ColumnName);
+            Assert.Equal("n", repeated.Columns[2].ColumnName);
+            Assert.Equal(new[] { "x", "y", "z" }, cells(repeated.Rows.Cast<DataRow>().Single()));
         }
 
         [Fact]
-        public void GetTableLogsDelimitersCountsAndFailingRows()
+        public void GetTableLogsDelimitersAndCounts()
         {
             var appender = new MemoryAppender();
             BasicConfigurator.Configure(LogManager.GetRepository(typeof(TextParser).Assembly), appender);
 
-            // The duplicate header "k" fails that row; parsing goes on with the rows after it.
-            DataTable table = new TextParser().GetTable("k,k\nx,y\n1,2\n", hasHeaders: true);
+            new TextParser().GetTable("k,v\nx,y\n1,2\n", hasHeaders: true);
 
             LoggingEvent[] events = appender.GetEvents();
             Assert.Contains(events, e => e.Level == Level.Debug && e.RenderedMessage == "Using Row Delimiter LineFeed and field delimiter Comma");
-            Assert.Contains(events, e => e.Level == Level.Debug && e.RenderedMessage == "Input text parsed to 1 rows, 2 columns");
-            Assert.Contains(events, e => e.Level == Level.Error && e.RenderedMessage == "Error parsing table" && e.ExceptionObject is DuplicateNameException);
-            Assert.Equal(new[] { "1", "2" }, cells(table.Rows.Cast<DataRow>().Last()));
+            Assert.Contains(events, e => e.Level == Level.Debug && e.RenderedMessage == "Input text parsed to 2 rows, 2 columns");
         }
 
         [Fact]
