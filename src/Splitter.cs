@@ -157,8 +157,7 @@ namespace Misadex.RawInput
             int count = 0;
             for (int i = testchars.Length - 1; i >= 0; i--)
             {
-                char c = testchars[i];
-                if (c == lookFor)
+                if (testchars[i] == lookFor)
                 {
                     count++;
                 }

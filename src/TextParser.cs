@@ -73,8 +73,7 @@ namespace Misadex.RawInput
                     
                     for (int i = 0; i < cols.Length; i++)
                     {
-                        var val = cols[i];
-                        newRow[i] = val;
+                        newRow[i] = cols[i];
                     }
 
                     // A header row only names columns and is never added as data.
